@@ -14,6 +14,8 @@ public partial class CameraMotor : MonoBehaviour
     public float MaxZoom = 4f;
     public float ZoomFade = 0.9f;
     public float ZoomOffset = 0.95f;
+    // The map's marker: its position is the map's centre and its scale the map's size
+    public Transform Bounds;
     private Vector2 _size;
     private Rect _bounds;
     private BoxCollider2D _collider;
@@ -23,6 +25,8 @@ public partial class CameraMotor : MonoBehaviour
     private float _virtualScale;
     private float _minScale;
     private float _maxScale;
+    // The speed under which coasting stops
+    private float _minOffset = 0.1f;
 
     void Start()
     {
