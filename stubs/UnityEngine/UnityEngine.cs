@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, not the engine: only the members that CameraMotor and the
-// example call. Setting Camera.main, Screen's size and Input.touches is the engine's part, which
+// A stand-in for the Unity engine, not the engine: only the members that CameraMotor, the
+// example and the tests call. Setting Camera.main, Screen's size and Input.touches is the engine's part, which
 // the example plays.
 using System;
 
