@@ -136,7 +136,7 @@ public partial class CameraMotor : MonoBehaviour
 
     private void MoveCamera()
     {
-        if ((Input.touches.Length > 0))
+        if (Input.touches.Length > 0)
         {
             var touches = new List<Vector2>();
 
